@@ -12,9 +12,36 @@ namespace Bralerio.AppServices.DataAccess.DAL.VMGold
     {
         // TABLE MAP **************************************************************
 
+        private static readonly string[] memberRowIndexColumns = { "MemberRowIndex" };
+
+        // A customer group, its members, and under each member by MembID its contacts, festivals and bank details.
+        private static readonly DEMasterDetailTable[] groupTables =
+        {
+            new DEMasterDetailTable("CustomerGroup", "GroupID") { NameColumn = "GroupName" },
+            new DEMasterDetailTable("GroupMembers", "MembID")
+            {
+                DisplayNumberColumns = new[] { "MemberRowIndex", "CheckResAddr", "CheckOffAddr" },
+                DisplayFlagColumns = new[] { "IsResiAddrComm", "ResiSameAsGrouHead", "OffiSameAsGrouHead" }
+            },
+            new DEMasterDetailTable("ResidentialContactData", "AddrID") { ParentTableName = "GroupMembers", DisplayNumberColumns = memberRowIndexColumns },
+            new DEMasterDetailTable("OfficeContactData", "AddrID") { ParentTableName = "GroupMembers", DisplayNumberColumns = memberRowIndexColumns },
+            new DEMasterDetailTable("FestivalData", "FestivalID") { ParentTableName = "GroupMembers", DisplayNumberColumns = memberRowIndexColumns },
+            new DEMasterDetailTable("BankDetailData", "BankDetailID") { ParentTableName = "GroupMembers", DisplayNumberColumns = memberRowIndexColumns }
+        };
+
         private static readonly Dictionary<DEMasterDetails, DEMasterDetailTable[]> tableMap = new Dictionary<DEMasterDetails, DEMasterDetailTable[]>
         {
-            { DEMasterDetails.Area, new[] { new DEMasterDetailTable("Area", "AreaID") { NameColumn = "AreaName" }, new DEMasterDetailTable("SubArea", "SubAreaID") } }
+            { DEMasterDetails.Area, new[] { new DEMasterDetailTable("Area", "AreaID") { NameColumn = "AreaName" }, new DEMasterDetailTable("SubArea", "SubAreaID") } },
+            { DEMasterDetails.BankMaster, new[] { new DEMasterDetailTable("BankMaster", "BankID") { NameColumn = "BankName" }, new DEMasterDetailTable("BankBranch", "BankBranchID") } },
+            { DEMasterDetails.CustomerGroup, groupTables },
+            { DEMasterDetails.GroupMembers, groupTables },
+            { DEMasterDetails.GroupMemberProcess, groupTables },
+            { DEMasterDetails.GroupSaleChannelMapp, new[] { new DEMasterDetailTable("GroupSaleChannelMapp", "GroupSaleChannelMappID") } },
+            { DEMasterDetails.OrganizationBranch, new[] { new DEMasterDetailTable("OrganizationBranch", "OrgBranchID") { NameColumn = "BranchName" }, new DEMasterDetailTable("OrganizationBranchContact", "ContactID") } },
+            { DEMasterDetails.B2BOrganizationBranch, new[] { new DEMasterDetailTable("OrganizationBranchContact", "ContactID") { NameColumn = "ContactName" }, new DEMasterDetailTable("ContactTelephone", "TelephoneID") } },
+            { DEMasterDetails.RelationshipManager, new[] { new DEMasterDetailTable("RelationshipManager", "RMID") { NameColumn = "RMName" } } },
+            { DEMasterDetails.SalesChannel, new[] { new DEMasterDetailTable("SalesChannel", "SalesChannelID") { NameColumn = "SalesChannelName" }, new DEMasterDetailTable("SalesChannelTelephone", "TelephoneID") } },
+            { DEMasterDetails.SalesChannelBranding, new[] { new DEMasterDetailTable("SalesChannel", "SalesChannelID") { NameColumn = "SalesChannelName" }, new DEMasterDetailTable("SalesChannelBranding", "BrandingID") } }
         };
 
         // PROPERTIES *************************************************************
