@@ -202,9 +202,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
 
                         isGroupHead = Convert.ToBoolean(row["IsGroupHead"]);
 
+                        spouseResAddrID = Convert.ToInt32(DBLibrary.IsNull(row["ResiAddrID"], typeof(Int32)));
                         if (row["ResiAddrID"] != System.DBNull.Value)
                         {
-                            spouseResAddrID = Convert.ToInt32(row["ResiAddrID"]);
                             if (spouseResAddrID == headResAddrID1)
                             {
                                 row["CheckResAddr"] = GROUP;

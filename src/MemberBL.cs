@@ -181,12 +181,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold
                     }
                     else
                     {
-                        // For non-heads, currentResiAddrID is updated only when the address is
-                        // present. Otherwise it keeps the previous member's value, so the
-                        // IsResiAddrComm test may compare against that.
+                        // For non-heads too, currentResiAddrID is this member's own residential
+                        // address, 0 when it has none, so the IsResiAddrComm test compares with it.
+                        currentResiAddrID = Convert.ToInt32(Shared.DBLibrary.IsNull(mdr["ResiAddrID"], typeof(Int32)));
                         if (mdr["ResiAddrID"] != DBNull.Value)
                         {
-                            currentResiAddrID = Convert.ToInt32(mdr["ResiAddrID"]);
                             // Example: head ResiAddrID 12 and member ResiAddrID 12 sets
                             // ResiSameAsGrouHead; the flag is never reset to false here.
                             if (currentResiAddrID == grpHeadResiAddrID)

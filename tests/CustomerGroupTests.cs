@@ -77,6 +77,21 @@ namespace VMGold.Tests
         }
 
         [Fact]
+        public void IsResiAddrCommComparesWithTheMembersOwnResidentialAddress()
+        {
+            GroupBL groupBL = new GroupBL(DataLib);
+            DataRow groupRow = groupBL.GetMasterRow();
+            DataSet groupData = groupBL.GetDetailData();
+            groupRow["GroupName"] = "Shah Family";
+            AddRow(groupData.Tables["GroupMembers"], "MemberName", "Anil", "IsGroupHead", true, "ResiAddrID", 5, "CommAddrID", 5);
+            AddRow(groupData.Tables["GroupMembers"], "MemberName", "Sunita", "IsGroupHead", false, "CommAddrID", 5);
+            groupBL.SaveMasterDetail(groupRow, groupData);
+
+            Assert.Equal(new object[] { true, false }, ColumnValues(new CustomerGroupBL(DataLib).GetDetailData(groupRow["GroupID"]).Tables["GroupMembers"], "IsResiAddrComm"));
+            Assert.Equal(new object[] { true, false }, ColumnValues(new MemberBL(DataLib).GetDetailData(groupRow["GroupID"]).Tables["GroupMembers"], "IsResiAddrComm"));
+        }
+
+        [Fact]
         public void NewRowsUnderMembersTakeTheMembIDOfTheMemberWithTheirRowIndex()
         {
             CustomerGroupBL groupBL = new CustomerGroupBL(DataLib);
