@@ -36,8 +36,9 @@ namespace VMGold.Tests
             try
             {
                 File.WriteAllText(plainFileName, Text);
-                File.Delete(encryptedFileName);
-                File.Delete(decryptedFileName);
+                // Output files that already hold longer content are replaced, not patched.
+                File.WriteAllText(encryptedFileName, new string('x', 200));
+                File.WriteAllText(decryptedFileName, new string('x', 200));
 
                 security.EncryptFile256("manager", plainFileName, encryptedFileName);
                 Assert.NotEqual(Text, File.ReadAllText(encryptedFileName));

@@ -397,7 +397,7 @@ namespace Bralerio.Shared
             try
             {
                 ioStreamIn = OpenFile(fileNameInput, FileMode.Open, FileAccess.Read);
-                ioStreamOut = OpenFile(fileNameOutput, FileMode.OpenOrCreate, FileAccess.Write);
+                ioStreamOut = OpenFile(fileNameOutput, FileMode.Create, FileAccess.Write);
                 ioMemStream = EncryptStream256(strKey, ioStreamIn);
                 ioMemStream.WriteTo(ioStreamOut);
             }
@@ -428,7 +428,7 @@ namespace Bralerio.Shared
             try
             {
                 ioStreamIn = OpenFile(fileNameInput, FileMode.Open, FileAccess.Read);
-                ioStreamOut = OpenFile(fileNameOutput, FileMode.OpenOrCreate, FileAccess.Write);
+                ioStreamOut = OpenFile(fileNameOutput, FileMode.Create, FileAccess.Write);
                 ioMemStream = DecryptStream256(strKey, ioStreamIn);
                 ioMemStream.WriteTo(ioStreamOut);
             }
